@@ -271,7 +271,7 @@ public class Player : MonoBehaviour
 	{
 		// The animation starts now. The ball leaves the hand only after ReleaseBall is invoked, so
 		// the parameters are stored first for that delayed call.
-		m_animationStateMachine.SendEvent(back ? PlayerAnimControler.Event.ShootNet : PlayerAnimControler.Event.Shoot);
+		m_animationStateMachine.SendEvent(back ? PlayerAnimControler.Event.HighScore : PlayerAnimControler.Event.Shoot);
 
 		m_strength = strength;
 		m_strengthRange = range;
