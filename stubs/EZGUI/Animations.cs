@@ -19,7 +19,7 @@ public abstract class EZAnimation
 	protected internal GameObject m_subject;
 	/// <summary>The values at the start and at the end.</summary>
 	protected Vector3 m_start, m_end;
-	/// <summary>The mode and dest given to Do.</summary>
+	/// <summary>The mode given to Do.</summary>
 	protected ANIM_MODE m_mode;
 	/// <summary>The dest given to Do.</summary>
 	protected Vector3 m_to;
@@ -53,7 +53,7 @@ public abstract class EZAnimation
 	/// <summary>The transform value driven.</summary>
 	protected abstract Vector3 Value { get; set; }
 
-	/// <summary>Sets m_start and m_end when the delay is over: by default start→dest, or By: value→value+dest.</summary>
+	/// <summary>Sets m_start and m_end when the delay is over: FromTo goes start to dest, By goes value to value + dest.</summary>
 	protected virtual void Begin()
 	{
 		m_end = m_mode == ANIM_MODE.FromTo ? m_to : Value + m_to;
@@ -200,31 +200,22 @@ public class AnimateScale : EZAnimation
 /// <summary>Swells localScale by a magnitude (a half sine) and returns exactly to its start.</summary>
 public class PunchScale : AnimateScale
 {
-	bool m_hasStart;
-
 	/// <summary>Starts a punch from the given scale.</summary>
 	public static PunchScale Do(GameObject sub, Vector3 start, Vector3 magnitude, float duration, float delay, CompletionDelegate startDel, CompletionDelegate del)
 	{
-		PunchScale anim = new PunchScale();
-		anim.m_hasStart = true;
-		return Run(anim, sub, ANIM_MODE.By, start, magnitude, null, duration, delay, startDel, del);
+		return Run(new PunchScale(), sub, ANIM_MODE.By, start, magnitude, null, duration, delay, startDel, del);
 	}
 
-	/// <summary>Starts a punch from the current scale, or from the start of a punch still running on it.</summary>
+	/// <summary>Starts a punch from the current scale, or from the start of a punch still running on it (so punches never drift).</summary>
 	public static PunchScale Do(GameObject sub, Vector3 magnitude, float duration, float delay, CompletionDelegate startDel, CompletionDelegate del)
 	{
 		PunchScale running = EZAnimator.Find(typeof(PunchScale), sub) as PunchScale;
-		if (running != null && (running.m_hasStart || running.m_started))
-		{
-			return Do(sub, running.m_start, magnitude, duration, delay, startDel, del);
-		}
-		return Run(new PunchScale(), sub, ANIM_MODE.By, Vector3.zero, magnitude, null, duration, delay, startDel, del);
+		return Do(sub, running != null ? running.m_start : sub.transform.localScale, magnitude, duration, delay, startDel, del);
 	}
 
 	/// <summary>Ends where it starts.</summary>
 	protected override void Begin()
 	{
-		m_start = m_hasStart ? m_start : Value;
 		m_end = m_start;
 	}
 
@@ -238,26 +229,26 @@ public class PunchScale : AnimateScale
 /// <summary>The hidden driver, created on demand: steps all running animations each frame.</summary>
 internal class EZAnimator : MonoBehaviour
 {
-	static EZAnimator m_driver;
+	static EZAnimator s_driver;
 	List<EZAnimation> m_running = new List<EZAnimation>();
 
 	/// <summary>Registers an animation, replacing one of the same kind on the same subject.</summary>
 	internal static void Add(EZAnimation anim)
 	{
-		if (m_driver == null)
+		if (s_driver == null)
 		{
 			GameObject go = new GameObject("EZAnimator");
 			DontDestroyOnLoad(go);
-			m_driver = go.AddComponent<EZAnimator>();
+			s_driver = go.AddComponent<EZAnimator>();
 		}
-		m_driver.m_running.RemoveAll(a => a.GetType() == anim.GetType() && ReferenceEquals(a.m_subject, anim.m_subject));
-		m_driver.m_running.Add(anim);
+		s_driver.m_running.RemoveAll(a => a.GetType() == anim.GetType() && ReferenceEquals(a.m_subject, anim.m_subject));
+		s_driver.m_running.Add(anim);
 	}
 
 	/// <summary>The running animation of the given kind on the subject, or null.</summary>
 	internal static EZAnimation Find(Type kind, GameObject sub)
 	{
-		return m_driver == null ? null : m_driver.m_running.Find(a => a.GetType() == kind && ReferenceEquals(a.m_subject, sub));
+		return s_driver == null ? null : s_driver.m_running.Find(a => a.GetType() == kind && ReferenceEquals(a.m_subject, sub));
 	}
 
 	void Update()

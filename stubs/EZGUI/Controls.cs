@@ -122,19 +122,19 @@ public class UIManager : MonoBehaviour
 	/// <summary>While true, the game ignores its own input.</summary>
 	public bool blockInput;
 
-	static UIManager m_instance;
+	static UIManager s_instance;
 
 	/// <summary>The scene's UIManager, created when there is none.</summary>
 	public static UIManager instance
 	{
 		get
 		{
-			if (m_instance == null)
+			if (s_instance == null)
 			{
 				Object[] found = FindSceneObjectsOfType(typeof(UIManager));
-				m_instance = found.Length > 0 ? (UIManager)found[0] : new GameObject("UIManager").AddComponent<UIManager>();
+				s_instance = found.Length > 0 ? (UIManager)found[0] : new GameObject("UIManager").AddComponent<UIManager>();
 			}
-			return m_instance;
+			return s_instance;
 		}
 	}
 }

@@ -13,6 +13,7 @@ public class UIPanelBase : MonoBehaviour
 	/// <summary>Called when a panel's transition runs.</summary>
 	public delegate void TransitionDelegate(UIPanelBase panel, EZTransition transition);
 
+	[System.NonSerialized]
 	List<TransitionDelegate> m_tempDelegates = new List<TransitionDelegate>();
 
 	/// <summary>Adds a delegate called once, at the next bring-in transition, then dropped.</summary>
@@ -46,6 +47,7 @@ public class UIPanel : UIPanelBase
 public class UIPanelManager : MonoBehaviour
 {
 	UIPanelBase m_current;
+	[System.NonSerialized]
 	List<UIPanelBase> m_history = new List<UIPanelBase>();
 
 	/// <summary>The panel shown now, null before the first BringIn.</summary>
