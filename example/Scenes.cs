@@ -139,8 +139,8 @@ public static class Scenes
 
 		// The court: the hoop with its net at 3 m, the platform the player stands on, and the spots it moves to.
 		t.hoop = Object("Hoop", world).transform;
-		t.hoop.localPosition = new Vector3(0f, 3f, 0f);
 		Add<Net>("Net", t.hoop.gameObject);
+		t.hoop.localPosition = new Vector3(0f, 3f, 0f);
 		t.platform = Object("Platform", world).transform;
 		Transform spawn = Object("Spawn", t.platform.gameObject).transform;
 		PlayerPosition[] positions = new PlayerPosition[] { Position("Centre", world, 0f, -4f, 0f, 0.5f), Position("Right wing", world, 3f, -3f, -45f, 0.6f), Position("Left wing", world, -3f, -3f, 45f, 0.4f) };

@@ -87,7 +87,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!field.IsNotSerialized)
+					if ((field.Attributes & FieldAttributes.NotSerialized) == 0)
 					{
 						field.SetValue(to, CopyValue(field.GetValue(from), map));
 					}
