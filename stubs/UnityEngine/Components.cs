@@ -9,9 +9,7 @@ namespace UnityEngine
 	public enum ForceMode
 	{
 		Force,
-		Acceleration,
 		Impulse,
-		VelocityChange,
 	}
 
 	/// <summary>
@@ -33,14 +31,8 @@ namespace UnityEngine
 				case ForceMode.Force:
 					m_force += force;
 					break;
-				case ForceMode.Acceleration:
-					m_force += force * mass;
-					break;
 				case ForceMode.Impulse:
 					velocity += force / mass;
-					break;
-				case ForceMode.VelocityChange:
-					velocity += force;
 					break;
 			}
 		}
@@ -101,11 +93,6 @@ namespace UnityEngine
 			{
 				lastPlayed = clip;
 			}
-		}
-
-		public void Stop()
-		{
-			isPlaying = false;
 		}
 
 		public void PlayOneShot(AudioClip oneShot)
