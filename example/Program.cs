@@ -50,13 +50,20 @@ public static class Program
 			Console.WriteLine("score " + ticket.score.Text + ", time " + ticket.time.Text);
 		}
 
-		// Let the clock run out, then open the round's results.
-		RunUntil(() => ticket.panels.CurrentPanel == ticket.game.gameOverPanel, 40f);
-		Console.WriteLine("final score " + ticket.score.Text + ", time " + ticket.time.Text);
-		ticket.game.Results();
-		Frames(1);
-		PrintStats("results", ticket.stats);
-		RunUntil(() => false, 3f);
+		// Let the clock run out, then open the round's results; the first press starts a round, so none ran without shots.
+		if (args.Length > 1)
+		{
+			RunUntil(() => ticket.panels.CurrentPanel == ticket.game.gameOverPanel, 40f);
+			Console.WriteLine("final score " + ticket.score.Text + ", time " + ticket.time.Text);
+			ticket.game.Results();
+			Frames(1);
+			PrintStats("results", ticket.stats);
+			RunUntil(() => false, 3f);
+		}
+		else
+		{
+			Console.WriteLine("no round played: no shot strength given");
+		}
 
 		// Back to the title, straight to the main menu, and the best scores of that difficulty.
 		ticket.game.Exit();
