@@ -4,28 +4,8 @@ using UnityEngine;
 /// Music manager. Made once from its prefab by the menu and kept across scenes; it plays the music
 /// and flips the Music and SFX preferences.
 /// </summary>
-public class MusicManager : MonoBehaviour
+public class MusicManager : KeptInstance<MusicManager>
 {
-	/// <summary>
-	/// The single kept music manager.
-	/// </summary>
-	public static MusicManager Instance;
-
-	/// <summary>
-	/// Keeps the first copy across scenes and removes any later one.
-	/// </summary>
-	void Awake()
-	{
-		if (Instance != null && Instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-
-		Instance = this;
-		DontDestroyOnLoad(gameObject);
-	}
-
 	/// <summary>
 	/// Starts the music, muted when the Music preference is off.
 	/// </summary>

@@ -4,28 +4,8 @@ using UnityEngine;
 /// Telemetry manager. Made once from its prefab and kept across scenes; it counts the finished
 /// rounds in the player preferences, where the game keeps its other records.
 /// </summary>
-public class TelemetryManager : MonoBehaviour
+public class TelemetryManager : KeptInstance<TelemetryManager>
 {
-	/// <summary>
-	/// The single kept telemetry manager.
-	/// </summary>
-	public static TelemetryManager Instance;
-
-	/// <summary>
-	/// Keeps the first copy across scenes and removes any later one.
-	/// </summary>
-	void Awake()
-	{
-		if (Instance != null && Instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-
-		Instance = this;
-		DontDestroyOnLoad(gameObject);
-	}
-
 	/// <summary>
 	/// Counts one finished round under "Sessions".
 	/// </summary>
