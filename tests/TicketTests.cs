@@ -140,7 +140,7 @@ public class TicketTests
 	}
 
 	[Fact]
-	public void AnimStatesScoreMissOnlyFromIdleHighScoreToldAsShoot()
+	public void AnimStatesScoreMissOnlyFromIdleHighScoreToldAsShootWindUpPosedAtOnce()
 	{
 		Play.Locked("Medium");
 		PlayerAnimControler a = Play.Player().m_animationStateMachine;
@@ -159,6 +159,10 @@ public class TicketTests
 		}
 		Assert.Equal("Score Idle WindUp WindUp WindUp Shoot Idle Miss Idle HighScore ", seen);
 		Assert.Equal("Idle WindUp Shoot Idle Idle Shoot ", told);
+		a.WindUp = 0.6f;
+		a.SendEvent(PlayerAnimControler.Event.StartWindUp);
+		Host.Frame(Play.Step);
+		Assert.Equal(0.6f, a.m_animation["Wind up"].normalizedTime, 3);
 	}
 
 	[Fact]
@@ -248,7 +252,7 @@ public class TicketTests
 			Play.For(1.1f);
 			s += (t.platform.localPosition == at ? "-" : "M");
 		}
-		Assert.Equal("M--M--M", s);
+		Assert.Equal("--M--M-", s);
 	}
 
 	[Fact]

@@ -88,14 +88,14 @@ public class TitleTests
 		Assert.Single(UnityEngine.Object.FindSceneObjectsOfType(typeof(TelemetryManager)));
 	}
 
-	// T4: Escape moves back one panel with the click sound.
+	// T4: Escape moves back one panel with the click sound, once however long it is held.
 	[Fact]
 	public void EscapeMovesBackOnePanelWithTheClick()
 	{
 		Scenes.Title t = MainMenu();
 		t.panels.BringIn(t.settings);
 		Input.SetKey(KeyCode.Escape, true);
-		Host.Frame(Play.Step);
+		Play.For(0.1f);
 		Input.SetKey(KeyCode.Escape, false);
 		Assert.Same(t.main, t.panels.CurrentPanel);
 		Assert.Same(t.menu.click.clip, t.menu.click.lastPlayed);

@@ -722,6 +722,7 @@ public class GameManager : MonoBehaviour
 					m_playerName.Set(m_player);
 
 					currentPosition = currentMode.playerPositions[0];
+					m_shotsUntilNextPosition = currentMode.shotsPerPosition;
 
 					m_lockState = LockState.Locked;
 				}

@@ -47,6 +47,7 @@ public class LocationManager : MonoBehaviour
 				accuracy = LocationUpdater.CallStatic<float>("GetAccuracy");
 
 				float time = LocationUpdater.CallStatic<float>("GetTime");
+				LocationUpdater.Dispose();
 				// The fixed offset is added to the returned time before it is read as seconds
 				// since the Unix epoch.
 				double secondsSinceEpoch = time + 1302246076.0;

@@ -74,6 +74,11 @@ public class MenuManager : MonoBehaviour
     static bool m_firstRun = true;
 
     /// <summary>
+    /// Set once Escape has moved back or quit, until the key is let go.
+    /// </summary>
+    bool m_escapeHandled;
+
+    /// <summary>
     /// Awake this instance.
     /// </summary>
 	void Awake()
@@ -264,8 +269,9 @@ public class MenuManager : MonoBehaviour
 	public void FixedUpdate()
 	{	
 		bool down = Input.GetKey(KeyCode.Escape);
-		if(down && !UIManager.instance.blockInput)
+		if(down && !m_escapeHandled && !UIManager.instance.blockInput)
 		{
+			m_escapeHandled = true;
 			if(initialPanelManager.CurrentPanel != initialPanel)
 			{
 				initialPanelManager.MoveBack();
@@ -276,6 +282,8 @@ public class MenuManager : MonoBehaviour
 				Quit();
 			}
 		}
+		// A held key acts once: the next press counts only after it is let go.
+		m_escapeHandled &= down;
 	}
 
 

@@ -3,7 +3,7 @@ public class PhysicsMagnus : MonoBehaviour
 {
 	public Vector3 airResistanceCoefficient = new Vector3( 0.1f, 0.1f, 0.1f );
 	
-	void Update()
+	void FixedUpdate()
 	{
 		if ( rigidbody )
 		{

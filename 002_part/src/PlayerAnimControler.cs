@@ -203,8 +203,8 @@ public class PlayerAnimControler : MonoBehaviour
 	
 	void FixedUpdate()
 	{
-		// Captured before any transition below, so the end-of-frame checks still look at the
-		// previous state's clip.
+		// Captured before any transition below, which the Idle transition checks; it is read again
+		// after them, so the end-of-frame checks look at the clip of the state now current.
 		AnimationState 	currentState = m_animationState[ (int) m_state]; 
 		
 		if ( m_nextState != m_state)
@@ -299,6 +299,7 @@ public class PlayerAnimControler : MonoBehaviour
 				}
 				break;
 			}
+			currentState = m_animationState[ (int) m_state];
 		}
 		
 		// Unity disables a non-looping AnimationState when it finishes, so a disabled or absent
