@@ -333,9 +333,8 @@ public class GameManager : MonoBehaviour
 	void UpdateScoreText()
 	{
 		// Pads to three digits: a score of 7 shows "007".
-		string s = m_score.ToString("D3");
 		scoreText.SetColor(m_scoreColor);
-		scoreText.Text = s;
+		scoreText.Text = m_score.ToString("D3");
 
 		if (m_score > 0)
 		{
@@ -351,8 +350,7 @@ public class GameManager : MonoBehaviour
 
 		if (timeInt < m_lastSetTime)
 		{
-			string s = m_time.ToString("00");
-			timeText.Text = s;
+			timeText.Text = m_time.ToString("00");
 			m_lastSetTime = timeInt;
 
 			// The last five seconds tick and pulse. Index timeInt modulo the clip count cycles
@@ -593,8 +591,7 @@ public class GameManager : MonoBehaviour
 	void PlayCourtAnim()
 	{
 		m_court.Play(m_unfoldAnimation.name);
-		AnimationState stateAnimFadeOut = m_court[m_unfoldAnimation.name];
-		stateAnimFadeOut.speed = 1f;
+		m_court[m_unfoldAnimation.name].speed = 1f;
 		// The ball mode is set up before the underside culling is removed.
 		Invoke("DisableCullUnderside", 4f);
 		Invoke("SetupBallMode", 3f);
@@ -959,8 +956,8 @@ public class GameManager : MonoBehaviour
 		{
 			if (settings.mode == m_ballMode)
 			{
-				m_shootSlider.Copy((SpriteRoot) settings.slider, ControlCopyFlags.ClearSize);
-				m_shootSlider.GetKnob().Copy((SpriteRoot) settings.knob, ControlCopyFlags.ClearSize);
+				m_shootSlider.Copy(settings.slider, ControlCopyFlags.ClearSize);
+				m_shootSlider.GetKnob().Copy(settings.knob, ControlCopyFlags.ClearSize);
 				m_shootSlider.Value = 0f;
 				m_player.BallPrefab = settings.ballPrefab;
 

@@ -10,7 +10,7 @@ public class MenuManager : MonoBehaviour
     /// A static Getter for Unit vuforia error code.
     /// </summary>
     /// <returns>The init error code.</returns>
-	[DllImport ("QCARWrapper")]
+	[DllImport (QCARMacros.PLATFORM_DLL)]
 	private static extern int getInitErrorCode();
 
     /// <summary>

@@ -9,12 +9,12 @@ public class PhysicsMagnus : MonoBehaviour
 		{
 			// The force is the cross product of spin and velocity, scaled per axis. With zero spin
 			// or zero velocity it is zero.
-			Vector3 spinVelocityEffectMask =
+			Vector3 magnusForce =
 				Vector3.Scale( airResistanceCoefficient,
 				              Vector3.Cross( rigidbody.angularVelocity,
 				              rigidbody.velocity ) );
 			
-			rigidbody.AddForce( spinVelocityEffectMask, ForceMode.Force );
+			rigidbody.AddForce( magnusForce, ForceMode.Force );
 		}
 	}
 }

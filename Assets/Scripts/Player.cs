@@ -515,7 +515,6 @@ public class Player : MonoBehaviour
 	void ReleaseBall()
 	{
         ShootBall(m_strength, m_strengthRange, m_strengthDeadzone, m_sweetSpot, m_maxStrengthOffset, m_falloffPower);
-        return;
 	}
 
     /// <summary>
