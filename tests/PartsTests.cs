@@ -3,7 +3,7 @@ using Xunit;
 
 public class PartsTests
 {
-	// C1: the locked player's "#23 RAY" in its colours; a status replaces it until the next Set.
+	// The locked player's "#23 RAY" in its colours; a status replaces it until the next Set.
 	[Fact]
 	public void PlayerNameShowsNumberAndNameInColoursAndStatusUntilSetAgain()
 	{
@@ -18,7 +18,7 @@ public class PartsTests
 		Assert.Equal(name, t.playerName.Text);
 	}
 
-	// C2: bringing a panel in switches its target on, dismissing it off; the mirror takes the negated position.
+	// Bringing a panel in switches its target on, dismissing it off; the mirror takes the negated position.
 	[Fact]
 	public void PanelsSwitchTheirTargetsAndMirrorKeepsTheNegatedPosition()
 	{
@@ -37,7 +37,7 @@ public class PartsTests
 		Assert.True(t.backdrop.m_target.active);
 	}
 
-	// C3: the spinner turns 0.1 rad/s, a spinning body is pushed sideways, the FPS text shows the rate after 0.5 s.
+	// The spinner turns 0.1 rad/s, a spinning body is pushed sideways, the FPS text shows the rate after 0.5 s.
 	[Fact]
 	public void RotateSpinsPerSecondMagnusPushesSidewaysAndFpsShowsTheRate()
 	{
@@ -59,7 +59,7 @@ public class PartsTests
 		Assert.Equal(3.44f, t.spinner.transform.localEulerAngles.x - x, 2);
 	}
 
-	// C4: Init reads the bridge's fix (0s) and dates its time from the epoch plus the offset.
+	// Init reads the bridge's fix (0s) and dates its time from the epoch plus the offset.
 	[Fact]
 	public void LocationInitReadsTheFixAndOffsetsItsTimeFromTheEpoch()
 	{

@@ -27,7 +27,7 @@ public class TitleTests
 		return Scenes.title;
 	}
 
-	// T1: a first run shows splash two at ~0.1 s, splash three 3 s later, the EULA 3 s later, and one MusicManager.
+	// A first run shows splash two at ~0.1 s, splash three 3 s later, the EULA 3 s later, and one MusicManager.
 	[Fact]
 	public void FirstRunShowsTheSplashesThenTheEula()
 	{
@@ -44,7 +44,7 @@ public class TitleTests
 		Assert.True(TelemetryManager.Instance == null);
 	}
 
-	// T1: with "Eula" saved the splashes end in the main menu with a TelemetryManager; a later visit goes straight there.
+	// With "Eula" saved the splashes end in the main menu with a TelemetryManager; a later visit goes straight there.
 	[Fact]
 	public void SavedEulaLeadsToTheMainMenuAndLaterVisitsSkipTheSplashes()
 	{
@@ -55,7 +55,7 @@ public class TitleTests
 		Assert.Single(UnityEngine.Object.FindSceneObjectsOfType(typeof(TelemetryManager)));
 	}
 
-	// T2: init error codes -1 (INIT_ERROR), -2 (INIT_DEVICE_NOT_SUPPORTED), -3 (INIT_CANNOT_DOWNLOAD_DEVICE_SETTINGS) bring in their panel.
+	// Init error codes -1 (INIT_ERROR), -2 (INIT_DEVICE_NOT_SUPPORTED), -3 (INIT_CANNOT_DOWNLOAD_DEVICE_SETTINGS) bring in their panel.
 	[Fact]
 	public void InitErrorCodesBringInTheirErrorPanel()
 	{
@@ -75,7 +75,7 @@ public class TitleTests
 		}
 	}
 
-	// T3: accepting the EULA saves "Eula" = 1 and makes one TelemetryManager.
+	// Accepting the EULA saves "Eula" = 1 and makes one TelemetryManager.
 	[Fact]
 	public void AcceptingTheEulaSavesItAndMakesTheTelemetryManager()
 	{
@@ -88,7 +88,7 @@ public class TitleTests
 		Assert.Single(UnityEngine.Object.FindSceneObjectsOfType(typeof(TelemetryManager)));
 	}
 
-	// T4: Escape moves back one panel with the click sound, once however long it is held.
+	// Escape moves back one panel with the click sound, once however long it is held.
 	[Fact]
 	public void EscapeMovesBackOnePanelWithTheClick()
 	{
@@ -102,7 +102,7 @@ public class TitleTests
 		Assert.False(Host.QuitRequested);
 	}
 
-	// T4: Escape in the main menu quits, and does nothing while the UI blocks input.
+	// Escape in the main menu quits, and does nothing while the UI blocks input.
 	[Fact]
 	public void EscapeQuitsFromTheMainMenuUnlessInputIsBlocked()
 	{
@@ -118,7 +118,7 @@ public class TitleTests
 		Assert.Same(t.main, t.panels.CurrentPanel);
 	}
 
-	// T5: ToggleSFX and ToggleMusic save and mute through the one MusicManager, which is kept across a level load.
+	// ToggleSFX and ToggleMusic save and mute through the one MusicManager, which is kept across a level load.
 	[Fact]
 	public void MenuTogglesSoundThroughTheKeptMusicManager()
 	{
@@ -141,7 +141,7 @@ public class TitleTests
 		Assert.False(t.muter.audio.mute);
 	}
 
-	// T5: unset toggles show their unsetDefault, Tap saves (SFXToggle also mutes), and a new scene shows the saved value.
+	// Unset toggles show their unsetDefault, Tap saves (SFXToggle also mutes), and a new scene shows the saved value.
 	[Fact]
 	public void TogglesShowTheDefaultThenSaveAndShowTheSavedValue()
 	{
@@ -163,7 +163,7 @@ public class TitleTests
 		Assert.False(t.muter.audio.mute);
 	}
 
-	// T6: PlayEasy / PlayMedium / PlayHard save the difficulty; LoadLevelTicket starts the ticket scene playing it.
+	// PlayEasy / PlayMedium / PlayHard save the difficulty; LoadLevelTicket starts the ticket scene playing it.
 	[Fact]
 	public void PlayThenLoadLevelTicketPlaysThatMode()
 	{
@@ -181,7 +181,7 @@ public class TitleTests
 		Assert.Empty(UnityEngine.Object.FindSceneObjectsOfType(typeof(MenuManager)));
 	}
 
-	// T6: bringing in a loader panel runs its delegate: it saves its difficulty and loads "ticket", which plays that mode.
+	// Bringing in a loader panel runs its delegate: it saves its difficulty and loads "ticket", which plays that mode.
 	[Fact]
 	public void LoaderPanelSavesItsDifficultyAndLoadsTheTicket()
 	{
@@ -220,7 +220,7 @@ public class TitleTests
 		Assert.False(d.m_scoreRecord.active);
 	}
 
-	// T7: the scores panel starts on Easy's bests; ShowEasy / ShowMedium / ShowHard show that mode's, score in three digits.
+	// The scores panel starts on Easy's bests; ShowEasy / ShowMedium / ShowHard show that mode's, score in three digits.
 	[Fact]
 	public void ScoresShowEachModesSavedBests()
 	{
