@@ -31,7 +31,7 @@ public class ShowFPS : MonoBehaviour
 		// Interval ended - update GUI text and start new interval
 		if( timeleft <= 0.0f && text)
 		{
-			text.Text = string.Empty + (accum/frames).ToString("f2");
+			text.Text = (accum/frames).ToString("f2");
 			text.Text += " fps";
 			timeleft = updateInterval;
 			accum = 0.0f;
